@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RestAllGameDatas : MonoBehaviour
+{
+
+    public void RemoveAllGameData()
+    {
+        DataManager.Instance.RemoveAllGameData();
+        Debug.Log("Clicked Reset");
+    }
+}
