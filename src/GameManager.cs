@@ -1965,6 +1965,14 @@ public class GameManager : MonoBehaviour
 
     public void UnassignTransport(TransportData data)
     {
+        // 담당하던 수요를 비운다
+        List<ProductNeedsData> _productNeedsDataList = DataManager.Instance.productNeedsDataListArray[data.assignedCountryData.index];
+        int procIdx = _productNeedsDataList.FindIndex(procItem => procItem.productDataIndex == data.assignedProductData.index && procItem.assignedTransportDataIndex == data.index);
+        if (procIdx >= 0)
+        {
+            _productNeedsDataList[procIdx].assignedTransportDataIndex = DataManager.Instance.transportBoughtDataList[0].index;
+        }
+        data.isHaveProduct = false;
         data.isAssinged = false;
         data.isLoading = false;
         data.isDelivering = false;

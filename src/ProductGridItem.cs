@@ -75,6 +75,7 @@ public class ProductGridItem : UIReuseScrollViewCell
     // 이 제품을 배정시키고 공장 정보를 갱신시킨다.
     public void HideAndAssignProduct()
     {
+        factoryInfo.rail.gridAssignedProductNumber = data.index; // 배정할 제품
         factoryInfo.EV_Remove(data.Index); // 이 제품 아이템을 삭제시킨다.
         factoryInfo.LoadProductUI(); // 제품 리스트를 다시 불러온다.
         assignProductBoxCollider.enabled = true;
@@ -84,6 +85,7 @@ public class ProductGridItem : UIReuseScrollViewCell
     // 이 제품을 교체시키고 공장 정보를 갱신시킨다.
     public void HideAndReplaceProduct()
     {
+        factoryInfo.rail.gridAssignedProductNumber = data.index; // 교체할 제품
         factoryInfo.EV_Remove(data.Index); // 이 제품 아이템을 삭제시킨다.
         factoryInfo.LoadProductUI(); // 제품 리스트를 다시 불러온다.
         assignProductBoxCollider.enabled = true;

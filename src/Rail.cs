@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DG.Tweening;
 using UnityEngine;
 
 public class Rail : MonoBehaviour
@@ -446,5 +447,68 @@ public class Rail : MonoBehaviour
     {
         SetOpenFactoryInfo();
         factory.uiManager.factoryInfo.swapTap(factory.uiManager.factoryInfo.tapList[2]);
+    }
+
+    // 레일 화살표가 계속 흐르는 연출
+    public Tween ArrowMoveTween()
+    {
+        Vector3 pos = arrowRender.transform.localPosition;
+        return arrowRender.transform.DOLocalMove(new Vector3(pos.x + arrowMoveDisInterval, pos.y, pos.z), arrowMoveSpeed).SetEase(Ease.Linear).SetLoops(-1);
+    }
+
+    // 레일이 한 칸 움직이는 연출
+    public Tween RailMoveTween()
+    {
+        Vector3 pos = railRender.transform.localPosition;
+        return railRender.transform.DOLocalMove(new Vector3((pos.x + railMoveDisInterval) % (railMoveDisInterval * 2f), pos.y, pos.z), railMoveSpeed);
+    }
+
+    // 레일 위 재료를 한 칸씩 옮기고, 마지막 칸을 지난 재료는 완료 목록으로 보낸다
+    public Sequence IngredientListMoveTween()
+    {
+        int endIndex = factoryType == Enums.FACTORY_TYPE.MAKE ? 7 : 3;
+        float interval = factoryType == Enums.FACTORY_TYPE.MAKE ? ingredientMoveDisInterval : ingredientMoveDisInterval * 2.3f;
+        Sequence seq = DOTween.Sequence();
+        for (int i = ingredientList.Count - 1; i >= 0; i--)
+        {
+            Ingredient ingredient = ingredientList[i];
+            ingredient.data.index++;
+            if (ingredient.data.index >= endIndex)
+            {
+                SendMessage("IngredientEndListIndexPlusOne");
+                ingredientList.RemoveAt(i);
+                ingredientEndList.Add(ingredient);
+                ingredient.ingredientGuageSprite.gameObject.SetActive(false);
+            }
+            seq.Join(ingredient.transform.DOLocalMove(new Vector3(interval * Mathf.Min(ingredient.data.index, endIndex), 0f, 0f), railMoveSpeed));
+        }
+        return seq;
+    }
+
+    // 새 재료가 0번 칸에 떨어지는 연출
+    public Sequence IngredientDropTween(Ingredient ingredient)
+    {
+        Sequence seq = DOTween.Sequence();
+        seq.Join(ingredient.transform.DOLocalMove(Vector3.zero, 0.3f).SetEase(Ease.OutBounce));
+        return seq;
+    }
+
+    // 재료를 집어 올리는 연출 (포장 레일로, 창고로)
+    public Sequence AbsorbIngredientTween(Ingredient ingredient)
+    {
+        Vector3 pos = ingredient.transform.localPosition;
+        Sequence seq = DOTween.Sequence();
+        seq.Join(ingredient.transform.DOLocalMove(new Vector3(pos.x, pos.y + 90f, pos.z), 0.3f));
+        return seq;
+    }
+
+    public void SirenOn()
+    {
+        isSirenOn = true;
+        sirenAnim.enabled = true;
+        siren.spriteName = "siren1";
+        sirenLight.enabled = true;
+        sirenLight.DOFade(1f, 0.3f).SetLoops(-1, LoopType.Yoyo).SetId(sirenFadeIdStr.ToString());
+        sirenLight.transform.DOScale(Vector3.one, 0.3f).SetLoops(-1, LoopType.Yoyo).SetId(sirenScaleIdStr.ToString());
     }
 }

@@ -193,6 +193,8 @@ public class TransportAssignedGridItem : UIReuseScrollViewCell
 
 	public void HideResetPosUnAssignTransport()
 	{
+		gameManager.UnassignTransport( data );
+		gameManager.SaveMyGame();
 		assignTransportPanelObj.EV_Remove( data.Index );
 		unAssignBoxCollider.enabled = true;
 		unAssignBoxCollider.gameObject.SetActive(true);

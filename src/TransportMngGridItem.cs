@@ -170,6 +170,10 @@ public class TransportMngGridItem : UIReuseScrollViewCell  {
 
 	public void HideResetPosremoveTransport ()
 	{
+		if (data.isAssinged)
+			gameManager.UnassignTransport (data);
+		DataManager.Instance.transportBoughtDataList.Remove (data);
+		gameManager.SaveMyGame ();
 		mng.EV_Remove(data.Index);
 		removeBoxCollider.enabled = true;
 		removeBoxCollider.gameObject.SetActive (true);

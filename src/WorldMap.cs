@@ -702,7 +702,8 @@ public class WorldMap : MonoBehaviour {
 
 		for (int i = 0; i < productNeedsDataList.Count; i++) {
 
-			CountryData tempCountryData = countryData;
+			CountryData tempCountryData = new CountryData ();
+			tempCountryData.index = countryData.index;
 			tempCountryData.Index = i;
 			grid.AddItem (tempCountryData, false);
 		}

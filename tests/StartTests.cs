@@ -1,0 +1,45 @@
+using System.IO;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void EmptyFolderMakesNewGameAndOpensAttendance()
+    {
+        Play p = Play.New();
+        p.Wait(5);
+        Assert.Equal(10110, Play.Game.gold);
+        Assert.Equal(103, Play.Game.gem);
+        Assert.Equal(10000, Play.Game.ingredient);
+        Assert.True(Play.Game.isTutorial);
+        Assert.Single(Play.Data.factoryDataList);
+        Assert.Single(Play.Data.albaDataList);
+        Assert.Equal(20, Play.Data.countryDataList.Count);
+        Assert.All(Play.Data.productNeedsDataListArray, needs => Assert.NotEmpty(needs));
+        Assert.Contains("M00", p.Show("Factory[ 0 ]/MakeRail"));
+        Assert.True(p.Get<AttendancePanel>("AttendancePanel").gameObject.activeSelf);
+        Assert.Contains("goldLbl: 10,110", p.Show("UIManager"));
+        p.NoException();
+    }
+
+    [Fact]
+    public void SkippedTutorialGameIsLoadedBack()
+    {
+        Play p = Play.Skipped();
+        Assert.True(File.Exists(Path.Combine(p.dir, "GameData")));
+        var rail = p.Get<MakeRail>("Factory[ 0 ]/MakeRail");
+        rail.timeLv = 2;
+        Play.Data.albaDataList[0].lv = 3;
+        Play.Game.gold = 777;
+        p.Tap("GameManager", "SaveAndQuit");
+
+        Play q = p.Restart();
+        q.Wait(1);
+        Assert.False(Play.Game.isTutorial);
+        Assert.Equal(777, Play.Game.gold);
+        Assert.Equal(3, Play.Data.albaDataList[0].lv);
+        Assert.Equal(2, q.Get<MakeRail>("Factory[ 0 ]/MakeRail").timeLv);
+        Assert.False(q.Get<TutorialPanel>("TutorialPanel").gameObject.activeSelf);
+        q.NoException();
+    }
+}
