@@ -18,6 +18,8 @@ public static class Runner
         Application.persistentDataPath = dir;
         SceneManager.loader = index => Scene.Load();
         Scene.Load();
+        PlayerLoop.Frame(); // the first frame runs Start before the player can touch anything
+
     }
 
     public static void Wait(float seconds)

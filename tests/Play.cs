@@ -50,3 +50,24 @@ public class Play
 
     public void NoException() { Assert.DoesNotContain(log, l => l.StartsWith("Exception")); }
 }
+
+public static class PlayExtensions
+{
+    /// <summary>Puts product 0 on Factory[ 0 ] through its rail's product button.</summary>
+    public static Play WithProduct(this Play p)
+    {
+        p.Tap("Factory[ 0 ]/MakeRail", "OpenAssignProduct");
+        p.Tap("ProductGridItem[ 0 ]", "HideAndAssignProduct");
+        p.Tap("FactoryInfo", "ClosePanel");
+        return p;
+    }
+
+    /// <summary>Puts the first unassigned alba on the rail through the rail's alba button.</summary>
+    public static Play WithAlba(this Play p, string rail)
+    {
+        p.Tap(rail, "OpenAssignAlbaOne");
+        p.Tap("AlbaMngGridItem[ 0 ]", "AssignAlbaToRail");
+        p.Tap("FactoryInfo", "ClosePanel");
+        return p;
+    }
+}
