@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Linq;
 
 public class TransportMngGridItem : UIReuseScrollViewCell  {
 	public GameManager gameManager;
@@ -61,7 +62,7 @@ public class TransportMngGridItem : UIReuseScrollViewCell  {
 	void OnEnable() {
 		gameManager = NGUITools.FindActive<GameManager>() [0];
 		uiManager = NGUITools.FindActive<UIManager> () [0];
-		mng = NGUITools.FindActive<TransportPanel>()[0];
+		mng = NGUITools.FindActive<TransportPanel>().FirstOrDefault(); // 경영 패널에서는 운송 패널이 닫혀 있다
 
 		removeBoxCollider.enabled = true;
 		removeBoxCollider.gameObject.SetActive (true);
