@@ -58,7 +58,9 @@ public static class Scene
     {
         var view = Add<UIReuseScrollView>(name, parent);
         var grid = Add<UIReuseGrid>("Grid", view.transform);
-        grid.cellPrefab = Fill(Add<T>(typeof(T).Name, templates));
+        T cell = Add<T>(typeof(T).Name, templates);
+        typeof(T).GetField("stateObj")?.SetValue(cell, Add<UISprite>("stateObj", cell.transform).gameObject); // 상태 표시는 스프라이트
+        grid.cellPrefab = Fill(cell);
         Add<UIDragScrollView>("Drag", grid.cellPrefab.transform);
         return view;
     }
@@ -154,7 +156,9 @@ public static class Scene
         mng.albaMngGridItemPrefab = Fill(Add<AlbaMngGridItem>("AlbaMngGridItem", mngTemplates));
         mng.transportMngScrollView = Add<UIScrollView>("TransportMngScrollView", mng.contentList[1].transform);
         mng.transportMngGrid = Add<UIGrid>("Grid", mng.transportMngScrollView.transform);
-        mng.transportMngGridItemPrefab = Fill(Add<TransportMngGridItem>("TransportMngGridItem", mngTemplates));
+        mng.transportMngGridItemPrefab = Add<TransportMngGridItem>("TransportMngGridItem", mngTemplates);
+        mng.transportMngGridItemPrefab.stateObj = Add<UISprite>("stateObj", mng.transportMngGridItemPrefab.transform).gameObject;
+        Fill(mng.transportMngGridItemPrefab);
         mng.sellStockRatio = 0.9f;
         mng.sellStockUnitValue = 10;
         mng.loanStockRatio = 0.5f;

@@ -1388,11 +1388,11 @@ public class GameManager : MonoBehaviour
         data.assignedCountryData = _assignedCountryData;
         DataManager.Instance.transportBoughtDataList.Remove(data);
 
-        if (uiManager.allPanelList[8].activeSelf)
+        if (uiManager.allPanelList[8].activeSelf && uiManager.allPanelList[8].GetComponent<AssignTransport>().tapIdx == 0) // 배치된 목록을 보고 있을 때만
         {
             uiManager.allPanelList[8].GetComponent<AssignTransport>().InitTap0();
         }
-        if (uiManager.contentList[4].activeSelf)
+        if (uiManager.contentList[4].activeSelf && uiManager.contentList[4].GetComponent<TransportPanel>().contentList[0].activeSelf)
         {
             uiManager.contentList[4].GetComponent<TransportPanel>().InitTap0();
         }
