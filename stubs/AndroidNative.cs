@@ -58,7 +58,5 @@ public class AndroidMessage
 public class AndroidInAppPurchaseManager : SA.Common.Pattern.Singleton<AndroidInAppPurchaseManager>
 {
     public static AndroidInAppPurchaseManager Client { get { return Instance; } }
-    public bool IsConnected { get; private set; }
     public void Connect() { Debug.Log("Billing connect: the store is not available here"); }
-    public bool IsProductPurchased(string sku) { return false; }
 }

@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad, OutBack, InBack, OutBounce }
+    public enum Ease { Linear, OutQuad, InOutQuad, OutBounce }
     public enum LoopType { Restart, Yoyo, Incremental }
 
     public class Tween
@@ -18,9 +18,7 @@ namespace DG.Tweening
         internal int loops = 1;
         internal Ease ease = Ease.OutQuad;
         public bool IsComplete { get; internal set; }
-        public bool IsActive() { return !killed && !IsComplete; }
         internal bool killed;
-        internal Action onComplete;
 
         internal virtual void Update(float dt)
         {
@@ -39,7 +37,6 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
                 case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
                 default: return 1 - (1 - t) * (1 - t);
             }
@@ -49,7 +46,6 @@ namespace DG.Tweening
         {
             if (IsComplete) return;
             IsComplete = true;
-            onComplete?.Invoke();
         }
 
         public CustomYieldInstruction WaitForCompletion() { return new WaitForTween(this); }
@@ -140,7 +136,6 @@ namespace DG.Tweening
         public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType type = LoopType.Restart) where T : Tween { t.loops = loops; return t; }
-        public static T OnComplete<T>(this T t, Action action) where T : Tween { t.onComplete += action; return t; }
     }
 
     public static class ShortcutExtensions

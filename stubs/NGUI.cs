@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-namespace UnityEngine.UI { public class Text : MonoBehaviour { public string text = ""; } }
+namespace UnityEngine.UI { public class Text : MonoBehaviour { } }
 
 public class UIWidget : MonoBehaviour
 {

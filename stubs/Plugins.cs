@@ -11,7 +11,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         ObscuredInt(int v) { value = v; }
         public static implicit operator ObscuredInt(int v) { return new ObscuredInt(v); }
         public static implicit operator int(ObscuredInt v) { return v.value; }
-        public override string ToString() { return value.ToString(); }
     }
 
     public struct ObscuredFloat
@@ -20,7 +19,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         ObscuredFloat(float v) { value = v; }
         public static implicit operator ObscuredFloat(float v) { return new ObscuredFloat(v); }
         public static implicit operator float(ObscuredFloat v) { return v.value; }
-        public override string ToString() { return value.ToString(); }
     }
 }
 

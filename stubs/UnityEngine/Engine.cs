@@ -10,30 +10,26 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
 
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledTime += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
         }
 
-        internal static void Reset() { time = 0; deltaTime = 0; unscaledTime = 0; frameCount = 0; timeScale = 1f; }
+        internal static void Reset() { time = 0; deltaTime = 0; frameCount = 0; timeScale = 1f; }
     }
 
     public enum SystemLanguage { English, Korean, Japanese }
-    public enum RuntimePlatform { Android }
 
     public static class Application
     {
         public static int targetFrameRate = -1;
         public static string version = "1.0";
         public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "tycoon");
-        public static RuntimePlatform platform = RuntimePlatform.Android;
         public static readonly List<string> openedURLs = new List<string>();
 
         // From the LANG setting: ko -> Korean, ja -> Japanese, else English.
@@ -57,15 +53,13 @@ namespace UnityEngine
 
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
-    public static class Screen { public static int sleepTimeout; public static int width = 720; public static int height = 1280; }
+    public static class Screen { public static int sleepTimeout; }
 
     public static class Debug
     {
         /// <summary>Every logged line goes here; the host prints it.</summary>
         public static Action<string> output = Console.WriteLine;
         public static void Log(object message) { output(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Log(message); }
-        public static void LogError(object message) { Log(message); }
         public static void LogException(Exception ex) { output("Exception: " + ex.GetType().Name + ": " + ex.Message + "\n" + ex.StackTrace); }
     }
 
@@ -73,28 +67,25 @@ namespace UnityEngine
     public static class Input
     {
         public static Vector3 mousePosition;
-        static bool down, up, held;
+        static bool down, up;
 
         public static void Touch(bool press, Vector3 position)
         {
             mousePosition = position;
-            if (press) { down = true; held = true; } else { up = true; held = false; }
+            if (press) down = true; else up = true;
         }
 
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
         internal static void EndFrame() { down = false; up = false; }
-        internal static void Reset() { down = up = held = false; mousePosition = Vector3.zero; }
+        internal static void Reset() { down = up = false; mousePosition = Vector3.zero; }
     }
 
     public static class Random
     {
         static System.Random rng = new System.Random();
-        public static void InitState(int seed) { rng = new System.Random(seed); }
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-        public static float value { get { return (float)rng.NextDouble(); } }
     }
 
     public class TextAsset : Object
@@ -117,8 +108,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
     }
 
     public class Animator : Behaviour
@@ -130,19 +119,15 @@ namespace UnityEngine
     }
 
     public class AudioClip : Object { }
+    public class Renderer : Component { }
+    public class BoxCollider : Behaviour { }
 
     public class AudioSource : Behaviour
     {
         public bool mute;
-        public AudioClip clip;
-        public int playCount;
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { if (!mute) playCount++; }
-        public void Play() { if (!mute) playCount++; }
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
     }
 
-    public class Renderer : Component { public bool enabled = true; }
-    public class Collider : Behaviour { }
-    public class BoxCollider : Collider { }
 
     // Records what would be drawn in the editor's scene view.
     public static class Gizmos

@@ -67,8 +67,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine co) { if (co != null) co.done = true; }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in coroutines) co.done = true;
@@ -84,9 +82,6 @@ namespace UnityEngine
 
         public void CancelInvoke(string methodName) { PlayerLoop.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName); }
         public void CancelInvoke() { PlayerLoop.invokes.RemoveAll(i => i.owner == (object)this); }
-        public bool IsInvoking(string methodName) { return PlayerLoop.invokes.Any(i => i.owner == (object)this && i.method == methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     // Runs the scene: Start before the first Update, Update, Invoke, tweens and coroutines, a frame
