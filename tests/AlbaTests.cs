@@ -34,6 +34,25 @@ public class AlbaTests
     }
 
     [Fact]
+    public void TiredOrStressedAlbaRestsAndRecovers()
+    {
+        Play p = Play.Skipped().WithProduct().WithAlba(MakeRailPath);
+        Alba alba = p.Get<MakeRail>(MakeRailPath).albaOne;
+        alba.data.fatigue = 1;
+        alba.data.stress = 1;
+        p.Wait(2);
+        Assert.True(alba.anim.GetBool("Idle"));
+        Assert.Equal(0, alba.data.fatigue);
+        p.Wait(3);
+        Assert.Equal(1f, alba.sprFatigueBar.fillAmount);
+        Assert.Equal(alba.GetAlbaFatigue(), alba.data.fatigue);
+        p.Wait(3.5f);
+        Assert.True(alba.sprStressBar.fillAmount < 0.1f);
+        Assert.True(alba.data.stress > 20);
+        p.NoException();
+    }
+
+    [Fact]
     public void TargetSkipsClaimedAndFinishedItems()
     {
         Play p = Play.Skipped().WithProduct().WithAlba(MakeRailPath);

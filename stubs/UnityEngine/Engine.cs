@@ -60,7 +60,11 @@ namespace UnityEngine
         /// <summary>Every logged line goes here; the host prints it.</summary>
         public static Action<string> output = Console.WriteLine;
         public static void Log(object message) { output(message == null ? "Null" : message.ToString()); }
-        public static void LogException(Exception ex) { output("Exception: " + ex.GetType().Name + ": " + ex.Message + "\n" + ex.StackTrace); }
+        public static void LogException(Exception ex)
+        {
+            string where = (ex.StackTrace ?? "").Split('\n')[0].Trim();
+            output("Exception: " + ex.GetType().Name + ": " + ex.Message + " " + where);
+        }
     }
 
     // Touches are given by the host: a button goes down on one frame and up on a later one.
