@@ -43,12 +43,9 @@ public static class Runner
         GameObject go = Find(path);
         foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
         {
-            MethodInfo m = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
+            MethodInfo m = PlayerLoop.FindMethod(mb.GetType(), method, arg == null ? 0 : 1);
             if (m == null) continue;
-            object[] args = arg == null ? new object[0] : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
-            try { m.Invoke(mb, args); }
-            catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
+            PlayerLoop.Call(mb, m, arg == null ? new object[0] : new[] { Convert(arg, m.GetParameters()[0].ParameterType) });
             return;
         }
         throw new ArgumentException("no handler " + method + " on " + path);

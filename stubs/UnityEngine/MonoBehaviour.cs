@@ -155,7 +155,8 @@ namespace UnityEngine
             }
         }
 
-        internal static MethodInfo FindMethod(Type t, string name, int paramCount)
+        /// <summary>The method a message of that name and parameter count calls, or null.</summary>
+        public static MethodInfo FindMethod(Type t, string name, int paramCount)
         {
             var key = (t, name, paramCount);
             if (methods.TryGetValue(key, out MethodInfo m)) return m;
@@ -166,7 +167,8 @@ namespace UnityEngine
             return m;
         }
 
-        internal static object Call(MonoBehaviour mb, MethodInfo m, object[] args)
+        /// <summary>Calls a message; an exception it throws is logged, as Unity does.</summary>
+        public static object Call(MonoBehaviour mb, MethodInfo m, object[] args)
         {
             try
             {
