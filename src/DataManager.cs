@@ -26,7 +26,7 @@ public class DataManager {
 
 
     public void CheckGameData() {
-        if (ES2.Exists("GameData") == false) {
+        if (ES2.Exists("GameData") == false || ES2.Exists("FactoryDataList") == false) {
             NewAllData();
             SaveAllData();
         }
@@ -535,20 +535,11 @@ public class DataManager {
         NewCompanyData();
         NewProductNeedsData();
 
-        List<Factory> factoryListScript = new List<Factory>();
-        if (ES2.Exists("FactoryList")) {
-            factoryListScript = ES2.LoadList<Factory>("FactoryList");
-            for (int i = 0; i < factoryListScript.Count; i++) {
-                ES2.Delete("MakeRail_IngredientList_" + factoryListScript[i].data.index);
-                ES2.Delete("MakeRail_IngredientEndList_" + factoryListScript[i].data.index);
-                ES2.Delete("PackRail_IngredientList_" + factoryListScript[i].data.index);
-                ES2.Delete("PackRail_IngredientEndList_" + factoryListScript[i].data.index);
-            }
-        }
-
+        DeleteRailIngredientLists();
         ES2.Delete("FactoryList");
 
         ES2.Delete("NoticeDataList");
+        noticeDataList.Clear();
 
         SaveAllData();
         Time.timeScale = 1;
@@ -570,6 +561,7 @@ public class DataManager {
         if (ES2.Exists("CountryDataList")) { ES2.Delete("CountryDataList"); }
 
         if (ES2.Exists("CompanyData")) { ES2.Delete("CompanyData"); }
+        DeleteRailIngredientLists();
         if (ES2.Exists("FactoryList")) { ES2.Delete("FactoryList"); }
 
         if (ES2.Exists("NoticeDataList")) { ES2.Delete("NoticeDataList"); }
@@ -577,6 +569,20 @@ public class DataManager {
         Debug.Log("Delete All Done");
 
         AndroidMessage.Create("삭제!!", "데이터를 초기화 했습니다. 앱을 삭제하고 스토어에서 재설치해주세요.");
+    }
+
+    // 레일 위 재료 목록 지우기
+    void DeleteRailIngredientLists() {
+        List<Factory> factoryListScript = new List<Factory>();
+        if (ES2.Exists("FactoryList")) {
+            factoryListScript = ES2.LoadList<Factory>("FactoryList");
+            for (int i = 0; i < factoryListScript.Count; i++) {
+                ES2.Delete("MakeRail_IngredientList_" + factoryListScript[i].data.index);
+                ES2.Delete("MakeRail_IngredientEndList_" + factoryListScript[i].data.index);
+                ES2.Delete("PackRail_IngredientList_" + factoryListScript[i].data.index);
+                ES2.Delete("PackRail_IngredientEndList_" + factoryListScript[i].data.index);
+            }
+        }
     }
 
 }

@@ -1980,6 +1980,9 @@ public class GameManager : MonoBehaviour
         data.isReturning = false;
         data.volume = 0;
         data.currentDistance = 0;
+        CountryData _assignedCountryData = new CountryData();
+        _assignedCountryData.index = -1;
+        data.assignedCountryData = _assignedCountryData;
     }
 
     // 풀링할 재료 아이템을 스폰한다
@@ -2062,24 +2065,12 @@ public class GameManager : MonoBehaviour
             for (int i = 0; i < factoryList.Count; i++)
             {
                 MakeRail makeRail = factoryList[i].makeRail;
-                if (makeRail.ingredientList.Count > 0)
-                {
-                    ES2.Save(makeRail.ingredientList, "MakeRail_IngredientList_" + factoryList[i].data.index);
-                }
-                if (makeRail.ingredientEndList.Count > 0)
-                {
-                    ES2.Save(makeRail.ingredientEndList, "MakeRail_IngredientEndList_" + factoryList[i].data.index);
-                }
+                ES2.Save(makeRail.ingredientList, "MakeRail_IngredientList_" + factoryList[i].data.index);
+                ES2.Save(makeRail.ingredientEndList, "MakeRail_IngredientEndList_" + factoryList[i].data.index);
 
                 PackRail packRail = factoryList[i].packRail;
-                if (packRail.ingredientList.Count > 0)
-                {
-                    ES2.Save(packRail.ingredientList, "PackRail_IngredientList_" + factoryList[i].data.index);
-                }
-                if (packRail.ingredientEndList.Count > 0)
-                {
-                    ES2.Save(packRail.ingredientEndList, "PackRail_IngredientEndList_" + factoryList[i].data.index);
-                }
+                ES2.Save(packRail.ingredientList, "PackRail_IngredientList_" + factoryList[i].data.index);
+                ES2.Save(packRail.ingredientEndList, "PackRail_IngredientEndList_" + factoryList[i].data.index);
             }
         }
     }

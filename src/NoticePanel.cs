@@ -38,6 +38,7 @@ public class NoticePanel : MonoBehaviour {
         for (int i = 0; i < DataManager.Instance.noticeDataList.Count; i++){
             DataManager.Instance.noticeDataList[i].isNew = false;
         }
+        this.InitNoticeScrollView();
     }
 
     public void EV_Remove(int idx) {

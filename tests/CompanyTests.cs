@@ -97,6 +97,7 @@ public class CompanyTests
         Play.Data.productDataList[3].lv = 2;
         Play.Data.transportFacilityDataList[0].isDeveloped = true;
         Play.Data.NewAlbaData(Play.Data.albaOriginalDataList[0]).factoryIndex = 1;
+        Play.Data.NewNoticeData("old", 0, 0, -1);
         Play.Game.gold = 0;
         Company.remainLoanTime = 1;
         p.Wait(2.5f);
@@ -115,6 +116,7 @@ public class CompanyTests
         Assert.All(Play.Data.albaDataList, a => Assert.Equal(-1, a.factoryIndex));
         Assert.All(Play.Data.productNeedsDataListArray, needs => Assert.NotEmpty(needs));
         Assert.Equal(1f, UnityEngine.Time.timeScale);
+        Assert.DoesNotContain(Play.Data.noticeDataList, n => n.noticeDetail == "old");
         p.NoException();
     }
 

@@ -74,6 +74,7 @@ public class MenuTests
 
         p.Tap("NoticePanel", "OffAllIsNew");
         Assert.All(Play.Data.noticeDataList, n => Assert.False(n.isNew));
+        Assert.False(grid.Cells[0].GetComponent<NoticeGridItem>().newIconObj.activeSelf);
         p.Tap("NoticePanel", "RemoveAllNoticeList");
         Assert.Empty(Play.Data.noticeDataList);
         Assert.Empty(grid.DataList);
@@ -182,6 +183,7 @@ public class MenuTests
         Assert.True(p.Get<UIManager>("UIManager").saveResultAlert.activeSelf);
         p.Tap("ResetButton", "RemoveAllGameData");
         Assert.False(File.Exists(gameData));
+        Assert.Empty(Directory.GetFiles(p.dir, "*Rail_Ingredient*"));
         Assert.Contains(p.log, l => l.StartsWith("AndroidMessage 삭제!!"));
         p.NoException();
     }

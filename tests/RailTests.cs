@@ -159,5 +159,10 @@ public class RailTests
         Assert.Equal(items, Make(q).ingredientList.Count);
         Assert.Single(Make(q).ingredientEndList);
         q.NoException();
+
+        Make(q).ingredientEndList[0].data.isFinished = true;
+        q.Wait(2);
+        q.Tap("GameManager", "SaveAndQuit");
+        Assert.Empty(Make(q.Restart()).ingredientEndList);
     }
 }

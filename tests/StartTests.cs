@@ -20,6 +20,12 @@ public class StartTests
         Assert.True(p.Get<AttendancePanel>("AttendancePanel").gameObject.activeSelf);
         Assert.Contains("goldLbl: 10,110", p.Show("UIManager"));
         p.NoException();
+
+        // 튜토리얼 중 저장은 지워지고, 알바 급여가 GameData만 쓴다
+        p.Get<GameManager>("GameManager").SaveMyGame();
+        Play.Data.SaveGameData();
+        p.Restart();
+        Assert.Single(Play.Data.factoryDataList);
     }
 
     [Fact]

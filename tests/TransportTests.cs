@@ -120,6 +120,7 @@ public class TransportTests
     public void ScrollBarThumbFollowsActiveShare()
     {
         Play p = OpenTransport(1);
+        p.Tap("EndlessScrollBar", "Init");
         p.Tap("TransportBuyGridItem[ 0 ]", "BuyTransport");
         p.Tap("TransportBuyGridItem[ 1 ]", "BuyTransport");
         p.Tap("TransportPanel", "swapTap", "TransportPanel/Tab0");

@@ -152,6 +152,7 @@ public class WorldMapTests
         p.Tap("TransportAssignedGridItem[ 0 ]", "HideResetPosUnAssignTransport");
         Assert.False(truck.isAssinged);
         Assert.Equal(-1, Needs(0).First(n => n.productDataIndex == 0).assignedTransportDataIndex);
+        Assert.Equal(-1, truck.assignedCountryData.index);
         p.NoException();
     }
 
