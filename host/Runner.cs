@@ -103,7 +103,7 @@ public static class Runner
                 default: Console.WriteLine("unknown command " + w[0]); break;
             }
         }
-        catch (ArgumentException ex) { Console.WriteLine(ex.Message); }
+        catch (Exception ex) when (ex is ArgumentException || ex is IndexOutOfRangeException || ex is FormatException) { Console.WriteLine(ex.Message); }
         return true;
     }
 

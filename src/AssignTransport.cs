@@ -184,6 +184,8 @@ public class AssignTransport : MonoBehaviour
 			TransportData cell = transportList[i];
 			if (cell.isAssinged && cell.transportType != Enums.TRANSPORT_TYPE.NONE
 				&& countryData.index == cell.assignedCountryData.index
+				&& cell.durability > 0
+				&& productNeedsData.productDataIndex == cell.assignedProductData.index
 				&& cell.transportType == Enums.TRANSPORT_TYPE.TYPE_1)
 			{
 				cell.Index = index;
@@ -210,6 +212,8 @@ public class AssignTransport : MonoBehaviour
 			TransportData cell = transportList[i];
 			if (cell.isAssinged && cell.transportType != Enums.TRANSPORT_TYPE.NONE
 				&& countryData.index == cell.assignedCountryData.index
+				&& cell.durability > 0
+				&& productNeedsData.productDataIndex == cell.assignedProductData.index
 				&& cell.transportType == Enums.TRANSPORT_TYPE.DRONE)
 			{
 				cell.Index = index;
@@ -235,6 +239,8 @@ public class AssignTransport : MonoBehaviour
 			TransportData cell = transportList[i];
 			if (cell.isAssinged && cell.transportType != Enums.TRANSPORT_TYPE.NONE
 				&& countryData.index == cell.assignedCountryData.index
+				&& cell.durability > 0
+				&& productNeedsData.productDataIndex == cell.assignedProductData.index
 				&& cell.transportType == Enums.TRANSPORT_TYPE.AIRPLANE)
 			{
 				cell.Index = index;
@@ -260,6 +266,8 @@ public class AssignTransport : MonoBehaviour
 			TransportData cell = transportList[i];
 			if (cell.isAssinged && cell.transportType != Enums.TRANSPORT_TYPE.NONE
 				&& countryData.index == cell.assignedCountryData.index
+				&& cell.durability > 0
+				&& productNeedsData.productDataIndex == cell.assignedProductData.index
 				&& cell.transportType == Enums.TRANSPORT_TYPE.ROCKET)
 			{
 				cell.Index = index;
@@ -313,7 +321,7 @@ public class AssignTransport : MonoBehaviour
 		for (int i = 0; i < transportList.Count; i++)
 		{
 			TransportData cell = transportList[i];
-			if (!cell.isAssinged && cell.transportType != Enums.TRANSPORT_TYPE.NONE
+			if (!cell.isAssinged && cell.durability > 0 && cell.transportType != Enums.TRANSPORT_TYPE.NONE
 				&& cell.transportType == Enums.TRANSPORT_TYPE.TYPE_1)
 			{
 				cell.Index = index;
@@ -338,7 +346,7 @@ public class AssignTransport : MonoBehaviour
 		for (int i = 0; i < transportList.Count; i++)
 		{
 			TransportData cell = transportList[i];
-			if (!cell.isAssinged && cell.transportType != Enums.TRANSPORT_TYPE.NONE
+			if (!cell.isAssinged && cell.durability > 0 && cell.transportType != Enums.TRANSPORT_TYPE.NONE
 				&& cell.transportType == Enums.TRANSPORT_TYPE.DRONE)
 			{
 				cell.Index = index;
@@ -363,7 +371,7 @@ public class AssignTransport : MonoBehaviour
 		for (int i = 0; i < transportList.Count; i++)
 		{
 			TransportData cell = transportList[i];
-			if (!cell.isAssinged && cell.transportType != Enums.TRANSPORT_TYPE.NONE
+			if (!cell.isAssinged && cell.durability > 0 && cell.transportType != Enums.TRANSPORT_TYPE.NONE
 				&& cell.transportType == Enums.TRANSPORT_TYPE.AIRPLANE)
 			{
 				cell.Index = index;
@@ -388,7 +396,7 @@ public class AssignTransport : MonoBehaviour
 		for (int i = 0; i < transportList.Count; i++)
 		{
 			TransportData cell = transportList[i];
-			if (!cell.isAssinged && cell.transportType != Enums.TRANSPORT_TYPE.NONE 
+			if (!cell.isAssinged && cell.durability > 0 && cell.transportType != Enums.TRANSPORT_TYPE.NONE 
 				&& cell.transportType == Enums.TRANSPORT_TYPE.ROCKET)
 			{
 				cell.Index = index;

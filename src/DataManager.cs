@@ -84,7 +84,7 @@ public class DataManager {
     public GameData NewGameData(int playCount) {
         gameData = new GameData();
 
-        gameData.version = float.Parse(Application.version);
+        gameData.version = float.Parse(string.Join(".", Application.version.Split('.').Take(2)), System.Globalization.CultureInfo.InvariantCulture); // 주.부 버전만
         Debug.Log("App Version : " + gameData.version);
         gameData.playCount = playCount+1;  //이전 플레이 횟수에 +1해줌
         if (gameData.playCount == 1) {

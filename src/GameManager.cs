@@ -608,7 +608,6 @@ public class GameManager : MonoBehaviour
                 CountryData _data = _dataList[i];
                 if (_data.contractState != (int)ContractState.CONTRACTING)
                 {
-                    yield return null;
                     continue;
                 }
 
@@ -662,7 +661,6 @@ public class GameManager : MonoBehaviour
                 CountryData _data = _dataList[i];
                 if (_data.contractState != (int)ContractState.CONTRACTED)
                 {
-                    yield return null;
                     continue;
                 }
 
@@ -726,7 +724,6 @@ public class GameManager : MonoBehaviour
                 // 수출 시설이 개설 전일 경우 갱신
                 if (_data.contractState != (int)ContractState.CONTRACTED)
                 {
-                    yield return null;
                     continue;
                 }
 
@@ -816,7 +813,6 @@ public class GameManager : MonoBehaviour
                 // 수출 시설이 개설 전일 경우 갱신
                 if (_data.contractState != (int)ContractState.CONTRACTED)
                 {
-                    yield return null;
                     continue;
                 }
 
@@ -907,7 +903,6 @@ public class GameManager : MonoBehaviour
                 // 수출 시설이 개설 전일 경우 갱신
                 if (_data.contractState != (int)ContractState.CONTRACTED)
                 {
-                    yield return null;
                     continue;
                 }
 
@@ -1191,7 +1186,7 @@ public class GameManager : MonoBehaviour
                     int productValue = StatManagerScript.statDB.GetProductValue(_data.assignedProductData.index, DataManager.Instance.productDataList[_data.assignedProductData.index].lv);
 
                     // 현금 증가
-                    int increasedGold = DataManager.Instance.gameData.gold + productValue * sellingProductCount;
+                    long increasedGold = (long)DataManager.Instance.gameData.gold + productValue * sellingProductCount;
                     if (increasedGold >= (int)billionNum)
                     {
                         DataManager.Instance.gameData.gold = (int)billionNum;
@@ -1204,14 +1199,14 @@ public class GameManager : MonoBehaviour
                     // 총수익 라벨 증가
                     if (DataManager.Instance.gameData.totalIncome < (int)billionNum)
                     {
-                        int temp = DataManager.Instance.gameData.totalIncome + productValue * sellingProductCount;
+                        long temp = (long)DataManager.Instance.gameData.totalIncome + productValue * sellingProductCount;
                         if (temp > (int)billionNum)
                         {
                             DataManager.Instance.gameData.totalIncome = (int)billionNum;
                         }
                         else
                         {
-                            DataManager.Instance.gameData.totalIncome = temp;
+                            DataManager.Instance.gameData.totalIncome = (int)temp;
                         }
                     }
                     else

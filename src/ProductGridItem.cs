@@ -37,6 +37,7 @@ public class ProductGridItem : UIReuseScrollViewCell
 	{
 		assignProductBoxCollider.enabled = true;
 		assignProductBoxCollider.gameObject.SetActive(true);
+        StopAllCoroutines(); // 재사용된 셀의 이전 루프를 멈춘다
         StartCoroutine(InitCoroutine());
     }
 

@@ -142,6 +142,8 @@ public class Rail : MonoBehaviour
                 //Deactive 상태면 SetActive를 호출하지 않기 때문에 검사해서 Deactive 아닐 때엔 호출
                 factory.packRail.productImgSprite.gameObject.SetActive(false);
 
+            factory.makeRail.productValueLbl.text = string.Empty;
+            factory.packRail.productValueLbl.text = string.Empty;
             factory.makeRail.ingredientValueLbl.text = string.Empty;
             factory.packRail.ingredientValueLbl.text = string.Empty;
         }

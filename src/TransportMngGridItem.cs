@@ -175,7 +175,10 @@ public class TransportMngGridItem : UIReuseScrollViewCell  {
 			gameManager.UnassignTransport (data);
 		DataManager.Instance.transportBoughtDataList.Remove (data);
 		gameManager.SaveMyGame ();
-		mng.EV_Remove(data.Index);
+		if (mng != null)
+			mng.EV_Remove(data.Index);
+		else
+			gameObject.SetActive(false); // 경영 패널의 줄은 숨긴다
 		removeBoxCollider.enabled = true;
 		removeBoxCollider.gameObject.SetActive (true);
 	}

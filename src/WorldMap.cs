@@ -698,6 +698,7 @@ public class WorldMap : MonoBehaviour {
 	// 국가별 수요 목록 초기화
 	public void InitCountryNeedsScrollView ()
 	{
+		EV_RemoveAll ();
 		List<ProductNeedsData> productNeedsDataList = DataManager.Instance.productNeedsDataListArray [countryData.index];
 
 		for (int i = 0; i < productNeedsDataList.Count; i++) {

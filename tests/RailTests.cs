@@ -22,6 +22,8 @@ public class RailTests
         Assert.Equal(1, Make(p).assignedProductNumber);
         Assert.Equal(1, Pack(p).assignedProductNumber);
         Assert.Contains(grid.DataList, d => ((ProductData)d).index == 0);
+        var loops = typeof(MonoBehaviour).GetField("coroutines", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Assert.All(grid.Cells, c => Assert.Single((System.Collections.IList)loops.GetValue(c))); // 셀마다 갱신 루프 하나
         Assert.Contains("productImgSprite [1]", p.Show("Factory[ 0 ]/MakeRail"));
         p.NoException();
     }

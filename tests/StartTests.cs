@@ -6,7 +6,11 @@ public class StartTests
     [Fact]
     public void EmptyFolderMakesNewGameAndOpensAttendance()
     {
+        UnityEngine.Application.version = "1.2.3";
         Play p = Play.New();
+        UnityEngine.Application.version = "1.0";
+        Assert.Equal(1.2f, Play.Game.version);
+        Assert.True(Runner.Run("wait") && Runner.Run("wait soon") && Runner.Run("tap UIManager")); // 예제는 잘못된 줄을 알리고 계속 읽는다
         p.Wait(5);
         Assert.Equal(10110, Play.Game.gold);
         Assert.Equal(103, Play.Game.gem);

@@ -63,6 +63,8 @@ public class TransportTests
         p.Tap("Management", "swapTap", "Management/Tab1");
         p.Wait(0.2f);
         Assert.Equal(2, p.Get<Management>("Management").transportMngGrid.GetComponentsInChildren<TransportMngGridItem>().Length);
+        p.Tap("Grid/TransportMngGridItem[ 1 ]", "HideResetPosremoveTransport");
+        Assert.Single(p.Get<Management>("Management").transportMngGrid.GetComponentsInChildren<TransportMngGridItem>());
         p.NoException();
     }
 

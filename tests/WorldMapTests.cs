@@ -51,7 +51,7 @@ public class WorldMapTests
         p.Tap("WorldMap", "ContractCountry");
         Assert.Equal(1, Play.Data.countryDataList[0].contractState);
         Assert.Equal(10110 - 1000, Play.Game.gold);
-        p.Wait(55);
+        p.Wait(33);
         Assert.Equal(2, Play.Data.countryDataList[0].contractState);
         Assert.Contains(Play.Data.noticeDataList, n => n.noticeDetail == "[USA] Contract completed");
         Assert.Contains("ach_country_0", GooglePlayManager.Instance.unlockedAchievements);
@@ -80,6 +80,9 @@ public class WorldMapTests
         List<ProductNeedsData> needs = Needs(0);
         for (int i = 0; i < needs.Count; i++)
             Assert.Contains("productImgSprite [" + needs[i].productDataIndex + "]", p.Show("CountryNeedsGridItem[ " + i + " ]"));
+        needs.RemoveAt(0); // 수요 하나가 끝나면 목록도 하나 준다
+        p.Wait(0.1f);
+        Assert.Equal(needs.Count, p.Get<WorldMap>("WorldMap").Grid.MaxCellData);
 
         p.Tap("WorldMap", "swapTap", "WorldMap/Tab2");
         int total = Enumerable.Range(0, 20).Sum(c => Needs(c).Where(n => n.productDataIndex == 0).Sum(n => n.needsCount));
@@ -148,7 +151,13 @@ public class WorldMapTests
         Assert.True(truck.isLoading);
         Assert.Equal(0, truck.volume);
 
+        TransportData other = Play.Data.NewTransportBoughtData(0); // 다른 제품을 나르는 트럭
+        other.isAssinged = true;
+        other.assignedCountryData = Play.Data.countryDataList[0];
+        other.assignedProductData = Play.Data.productDataList[1];
         p.Tap("AssignTransport", "swapTap", "AssignTransport/Tab0");
+        p.Tap("AssignTransport", "ShowType1_assigned");
+        Assert.Same(truck, Assert.Single(p.Get<AssignTransport>("AssignTransport").Grid.DataList));
         p.Tap("TransportAssignedGridItem[ 0 ]", "HideResetPosUnAssignTransport");
         Assert.False(truck.isAssinged);
         Assert.Equal(-1, Needs(0).First(n => n.productDataIndex == 0).assignedTransportDataIndex);
@@ -175,6 +184,9 @@ public class WorldMapTests
         Play p = OpenMap(0);
         CountryData usa = Play.Data.countryDataList[0];
         usa.contractState = 2;
+        int[] reset = { usa.politicResetTime, usa.diseaseResetTime, usa.disasterResetTime };
+        p.Wait(10);
+        Assert.All(new[] { usa.politicResetTime, usa.diseaseResetTime, usa.disasterResetTime }.Select((t, i) => reset[i] - t), d => Assert.InRange(d, 9, 11));
         StatManagerScript.statDB.politicRatioArray[0] = 100;
         StatManagerScript.statDB.diseaseRatioArray[0] = 100;
         usa.politicResetTime = 0;
