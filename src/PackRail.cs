@@ -4,7 +4,7 @@ using UnityEngine;
 using DG.Tweening;
 using System.Text;
 
-public partial class PackRail : Rail
+public class PackRail : Rail
 {
     public void Init(){
         sirenFadeIdStr.Append("sirenFadeTween_");
