@@ -124,7 +124,7 @@ public class Management : MonoBehaviour
 			MakeTransportScrollView();
 		}
 		swapTap(tapList[0]);
-		uiManager.activatedPopUp = base.gameObject;
+		uiManager.activatedPopUp = gameObject;
 	}
 
 	public void swapTap(UISprite tapSprite)
@@ -165,14 +165,14 @@ public class Management : MonoBehaviour
 
 	public AlbaMngGridItem MakeAlbaItemToGrid()
 	{
-		AlbaMngGridItem component = NGUITools.AddChild(albaMngGrid.gameObject, albaMngGridItemPrefab.gameObject).GetComponent<AlbaMngGridItem>();
-		component.gameObject.SetActive(false);
-		component.transform.parent = albaMngGrid.transform;
-		component.transform.localPosition = Vector3.zero;
-		component.transform.localScale = Vector3.one;
-		component.uiManager = uiManager;
-		component.gameManager = gameManager;
-		return component;
+		AlbaMngGridItem gridItem = NGUITools.AddChild(albaMngGrid.gameObject, albaMngGridItemPrefab.gameObject).GetComponent<AlbaMngGridItem>();
+		gridItem.gameObject.SetActive(false);
+		gridItem.transform.parent = albaMngGrid.transform;
+		gridItem.transform.localPosition = Vector3.zero;
+		gridItem.transform.localScale = Vector3.one;
+		gridItem.uiManager = uiManager;
+		gridItem.gameManager = gameManager;
+		return gridItem;
 	}
 
 	public AlbaMngGridItem SetAlbaDataToItem(AlbaMngGridItem gridItem, AlbaData data)
@@ -186,11 +186,11 @@ public class Management : MonoBehaviour
 
 	public void InitAlbaScrollView()
 	{
-		AlbaMngGridItem[] componentsInChildren = albaMngGrid.GetComponentsInChildren<AlbaMngGridItem>(true);
+		AlbaMngGridItem[] gridItems = albaMngGrid.GetComponentsInChildren<AlbaMngGridItem>(true);
 		for (int i = 0; i < DataManager.Instance.albaDataList.Count; i++)
 		{
 			AlbaData data = DataManager.Instance.albaDataList[i];
-			AlbaMngGridItem gridItem = componentsInChildren[i];
+			AlbaMngGridItem gridItem = gridItems[i];
 			SetAlbaDataToItem(gridItem, data);
 		}
 		albaMngGrid.onCustomSort = SortIndexAlbaGridItem;
@@ -206,8 +206,8 @@ public class Management : MonoBehaviour
 
 	public void ResetAlbaGridItems()
 	{
-		AlbaMngGridItem[] componentsInChildren = albaMngGrid.GetComponentsInChildren<AlbaMngGridItem>();
-		foreach (AlbaMngGridItem albaMngGridItem in componentsInChildren)
+		AlbaMngGridItem[] gridItems = albaMngGrid.GetComponentsInChildren<AlbaMngGridItem>();
+		foreach (AlbaMngGridItem albaMngGridItem in gridItems)
 		{
 			albaMngGridItem.gameObject.SetActive(false);
 		}
@@ -215,8 +215,8 @@ public class Management : MonoBehaviour
 
 	public void MakeTransportScrollView()
 	{
-		int num = DataManager.Instance.transportBoughtDataList.Count - transportMngGrid.GetComponentsInChildren<TransportMngGridItem>(true).Length;
-		for (int i = 0; i < num; i++)
+		int missingCount = DataManager.Instance.transportBoughtDataList.Count - transportMngGrid.GetComponentsInChildren<TransportMngGridItem>(true).Length;
+		for (int i = 0; i < missingCount; i++)
 		{
 			MakeTransportItemToGrid();
 		}
@@ -224,14 +224,14 @@ public class Management : MonoBehaviour
 
 	public TransportMngGridItem MakeTransportItemToGrid()
 	{
-		TransportMngGridItem component = NGUITools.AddChild(transportMngGrid.gameObject, transportMngGridItemPrefab.gameObject).GetComponent<TransportMngGridItem>();
-		component.gameObject.SetActive(false);
-		component.transform.parent = transportMngGrid.transform;
-		component.transform.localPosition = Vector3.zero;
-		component.transform.localScale = Vector3.one;
-		component.uiManager = uiManager;
-		component.gameManager = gameManager;
-		return component;
+		TransportMngGridItem gridItem = NGUITools.AddChild(transportMngGrid.gameObject, transportMngGridItemPrefab.gameObject).GetComponent<TransportMngGridItem>();
+		gridItem.gameObject.SetActive(false);
+		gridItem.transform.parent = transportMngGrid.transform;
+		gridItem.transform.localPosition = Vector3.zero;
+		gridItem.transform.localScale = Vector3.one;
+		gridItem.uiManager = uiManager;
+		gridItem.gameManager = gameManager;
+		return gridItem;
 	}
 
 	public TransportMngGridItem SetTransportDataToItem(TransportMngGridItem gridItem, TransportData data, int nameIndex)
@@ -246,13 +246,13 @@ public class Management : MonoBehaviour
 
 	public void InitTransportScrollView()
 	{
-		TransportMngGridItem[] componentsInChildren = transportMngGrid.GetComponentsInChildren<TransportMngGridItem>(true);
+		TransportMngGridItem[] gridItems = transportMngGrid.GetComponentsInChildren<TransportMngGridItem>(true);
 		for (int i = 0; i < DataManager.Instance.transportBoughtDataList.Count; i++)
 		{
 			TransportData data = DataManager.Instance.transportBoughtDataList[i];
 			if (data.transportType != Enums.TRANSPORT_TYPE.NONE)
 			{
-				TransportMngGridItem gridItem = componentsInChildren[i];
+				TransportMngGridItem gridItem = gridItems[i];
 				SetTransportDataToItem(gridItem, data, i);
 			}
 		}
@@ -269,8 +269,8 @@ public class Management : MonoBehaviour
 
 	public void ResetTransportGridItems()
 	{
-		TransportMngGridItem[] componentsInChildren = transportMngGrid.GetComponentsInChildren<TransportMngGridItem>();
-		foreach (TransportMngGridItem transportMngGridItem in componentsInChildren)
+		TransportMngGridItem[] gridItems = transportMngGrid.GetComponentsInChildren<TransportMngGridItem>();
+		foreach (TransportMngGridItem transportMngGridItem in gridItems)
 		{
 			transportMngGridItem.gameObject.SetActive(false);
 		}
@@ -279,27 +279,26 @@ public class Management : MonoBehaviour
 	public void MoveScrollToTarget(Transform gridItem, UIGrid grid, UIPanel panel)
 	{
 		List<Transform> childList = grid.GetChildList();
-		int num = 1;
+		int order = 1;
 		foreach (Transform child in childList)
 		{
 			if (child.name == gridItem.name)
 			{
 				break;
 			}
-			num++;
+			order++;
 		}
-		if (num == 1)
+		if (order == 1)
 		{
-			num = 2;
+			order = 2;
 		}
-		float num2 = 0f;
+		float factor = 0f;
 		if (grid == transportMngGrid)
 		{
-			num2 = trsportScrollViewFactor;
+			factor = trsportScrollViewFactor;
 		}
-		float num3 = grid.cellHeight * (float)num + num2;
-		Vector3 vector = new Vector3(0f, num3, 0f);
-		SpringPanel.Begin(panel.gameObject, vector, 8f);
+		float targetY = grid.cellHeight * order + factor;
+		SpringPanel.Begin(panel.gameObject, new Vector3(0f, targetY, 0f), 8f);
 	}
 
 	public IEnumerator InitCompanyCoroutine()
@@ -320,8 +319,7 @@ public class Management : MonoBehaviour
 
 	public void LoadCompanyCashRank()
 	{
-		int num = 1;
-		cashRankLbl.text = num.ToString();
+		cashRankLbl.text = "1";
 		cashRankGuageSprite.fillAmount = 1f;
 	}
 
@@ -330,9 +328,9 @@ public class Management : MonoBehaviour
 		int currentStock = companyData.currentStock;
 		int stockTotal = StatManagerScript.statDB.GetStockTotal(companyData.stockTotalLv);
 		stockLbl.text = "보유주식 " + currentStock + " / " + stockTotal;
-		float num = (float)currentStock / (float)stockTotal;
-		stockPercentLbl.text = "지분율 " + num * 100f + "%";
-		stockGuageSprite.fillAmount = num;
+		float stockRatio = (float)currentStock / stockTotal;
+		stockPercentLbl.text = "지분율 " + stockRatio * 100f + "%";
+		stockGuageSprite.fillAmount = stockRatio;
 		stockTotalIncreaseCostLbl.text = StatManagerScript.statDB.GetStockTotalIncreaseCost(companyData.stockTotalLv).ToString();
 		if (companyData.stockTotalLv < StatManagerScript.statDB.companyLength - 1)
 		{
@@ -349,8 +347,8 @@ public class Management : MonoBehaviour
 	public void LoadStockValueInfo()
 	{
 		int stockValue = StatManagerScript.statDB.GetStockValue(companyData.stockValueLv);
-		int stockValue2 = StatManagerScript.statDB.GetStockValue(companyData.stockValueLv + 1);
-		stockValueLbl.text = stockValue + " > " + stockValue2;
+		int nextStockValue = StatManagerScript.statDB.GetStockValue(companyData.stockValueLv + 1);
+		stockValueLbl.text = stockValue + " > " + nextStockValue;
 		stockValueIncreaseCostLbl.text = StatManagerScript.statDB.GetStockValueIncreaseCost(companyData.stockValueLv).ToString();
 		if (companyData.stockValueLv < StatManagerScript.statDB.companyLength - 1)
 		{
@@ -366,8 +364,8 @@ public class Management : MonoBehaviour
 
 	public void LoadSellStockInfo()
 	{
-		int num = (int)((float)(sellStockUnitValue * StatManagerScript.statDB.GetStockValue(companyData.stockValueLv)) * sellStockRatio);
-		earnStockCoinLbl.text = "주식팔기 : " + num + " 코인 획득";
+		int sellStockCoin = (int)(sellStockUnitValue * StatManagerScript.statDB.GetStockValue(companyData.stockValueLv) * sellStockRatio);
+		earnStockCoinLbl.text = "주식팔기 : " + sellStockCoin + " 코인 획득";
 		if (companyData.currentStock <= sellStockUnitValue)
 		{
 			earnStockCoinBtn.SetActive(false);
@@ -383,11 +381,11 @@ public class Management : MonoBehaviour
 	public void LoadBuyStockInfo()
 	{
 		buyStockValueLbl.text = "주식사기 : " + sellStockUnitValue + "주 구입";
-		int num = StatManagerScript.statDB.GetStockValue(companyData.stockValueLv) * sellStockUnitValue;
-		buyStockCostLbl.text = num.ToString();
-		int num2 = companyData.currentStock + sellStockUnitValue;
+		int buyStockCost = StatManagerScript.statDB.GetStockValue(companyData.stockValueLv) * sellStockUnitValue;
+		buyStockCostLbl.text = buyStockCost.ToString();
+		int stockAfterBuy = companyData.currentStock + sellStockUnitValue;
 		int stockTotal = StatManagerScript.statDB.GetStockTotal(companyData.stockTotalLv);
-		if (num2 > stockTotal)
+		if (stockAfterBuy > stockTotal)
 		{
 			buyStockBtn.SetActive(false);
 			notEnoughTotalStockObj.SetActive(true);
@@ -406,20 +404,20 @@ public class Management : MonoBehaviour
 			loanObj.SetActive(false);
 			paybackObj.SetActive(true);
 			System.TimeSpan timeSpan = System.TimeSpan.FromSeconds(companyData.remainLoanTime);
-			string text = string.Format("{0:D2}일 {1:D2}:{2:D2}:{3:D2}", timeSpan.Days, timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
-			remainLoanTimeLbl.text = "남은 대출 시간 " + text;
+			string remainLoanTimeStr = string.Format("{0:D2}일 {1:D2}:{2:D2}:{3:D2}", timeSpan.Days, timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
+			remainLoanTimeLbl.text = "남은 대출 시간 " + remainLoanTimeStr;
 			attachingStockLbl.text = "미납시 주식 " + companyData.attachingStock + "주 압류";
-			remainLoanTimeGuageSprite.fillAmount = (float)companyData.remainLoanTime / (float)companyData.originalLoanTime;
+			remainLoanTimeGuageSprite.fillAmount = (float)companyData.remainLoanTime / companyData.originalLoanTime;
 			paybackCoinLbl.text = companyData.attachingCoin.ToString();
 			return;
 		}
 		loanObj.SetActive(true);
 		paybackObj.SetActive(false);
-		int num = (int)((float)companyData.currentStock * loanStockRatio);
-		int num2 = (int)((float)(num * StatManagerScript.statDB.GetStockValue(companyData.stockValueLv)));
-		loanValueLbl.text = num2.ToString();
-		int num3 = (int)((float)num * attachingStockRatio);
-		loanAlertLbl.text = "미납시 주식 " + num3 + "주 압류";
+		int loanStock = (int)(companyData.currentStock * loanStockRatio);
+		int loanCoin = loanStock * StatManagerScript.statDB.GetStockValue(companyData.stockValueLv);
+		loanValueLbl.text = loanCoin.ToString();
+		int attachingStock = (int)(loanStock * attachingStockRatio);
+		loanAlertLbl.text = "미납시 주식 " + attachingStock + "주 압류";
 	}
 
 	public void IncreaseStockTotal()
@@ -454,18 +452,18 @@ public class Management : MonoBehaviour
 	{
 		if (companyData.currentStock - sellStockUnitValue > 0)
 		{
-			int num = (int)((float)(sellStockUnitValue * StatManagerScript.statDB.GetStockValue(companyData.stockValueLv)) * sellStockRatio);
-			DataManager.Instance.gameData.gold += num;
+			int sellStockCoin = (int)(sellStockUnitValue * StatManagerScript.statDB.GetStockValue(companyData.stockValueLv) * sellStockRatio);
+			DataManager.Instance.gameData.gold += sellStockCoin;
 			companyData.currentStock -= sellStockUnitValue;
 		}
 	}
 
 	public void BuyStock()
 	{
-		int num = StatManagerScript.statDB.GetStockValue(companyData.stockValueLv) * sellStockUnitValue;
-		if (DataManager.Instance.IsEnoughCoin(num))
+		int buyStockCost = StatManagerScript.statDB.GetStockValue(companyData.stockValueLv) * sellStockUnitValue;
+		if (DataManager.Instance.IsEnoughCoin(buyStockCost))
 		{
-			DataManager.Instance.gameData.gold -= num;
+			DataManager.Instance.gameData.gold -= buyStockCost;
 			companyData.currentStock += sellStockUnitValue;
 		}
 		else
@@ -476,13 +474,13 @@ public class Management : MonoBehaviour
 
 	public void LoanCoin()
 	{
-		int num = (int)((float)companyData.currentStock * loanStockRatio);
-		int num2 = num * StatManagerScript.statDB.GetStockValue(companyData.stockValueLv);
-		DataManager.Instance.gameData.gold += num2;
-		int num3 = (int)((float)num * attachingStockRatio);
-		companyData.attachingStock = num3;
-		companyData.attachingCoin = (int)((float)num2 * loanPaybackCoinRatio);
-		companyData.remainLoanTime = (int)((float)num3 * loanTimeRatio);
+		int loanStock = (int)(companyData.currentStock * loanStockRatio);
+		int loanCoin = loanStock * StatManagerScript.statDB.GetStockValue(companyData.stockValueLv);
+		DataManager.Instance.gameData.gold += loanCoin;
+		int attachingStock = (int)(loanStock * attachingStockRatio);
+		companyData.attachingStock = attachingStock;
+		companyData.attachingCoin = (int)(loanCoin * loanPaybackCoinRatio);
+		companyData.remainLoanTime = (int)(attachingStock * loanTimeRatio);
 		companyData.originalLoanTime = companyData.remainLoanTime;
 	}
 
