@@ -18,7 +18,7 @@ public class MakeRail : Rail
 		sirenScaleIdStr.Append("_");
 		sirenScaleIdStr.Append(factory.data.index);
 		factoryType = Enums.FACTORY_TYPE.MAKE;
-		Tween tween = ArrowMoveTween();
+		ArrowMoveTween();
 		if (factory.data.index < DataManager.Instance.factoryDataList.Count - 1)
 		{
 			makeFactoryBtn.SetActive(false);
@@ -45,7 +45,7 @@ public class MakeRail : Rail
 			{
 				Ingredient ingredient = MakeSavedIngredient(list[i].data, i);
 				ingredient.data.index = i;
-				UnityEngine.Object.Destroy(list[i].gameObject);
+				Destroy(list[i].gameObject);
 			}
 		}
 		if (ES2.Exists("MakeRail_IngredientEndList_" + factory.data.index))
@@ -53,8 +53,8 @@ public class MakeRail : Rail
 			List<Ingredient> list = ES2.LoadList<Ingredient>("MakeRail_IngredientEndList_" + factory.data.index);
 			for (int j = 0; j < list.Count; j++)
 			{
-				Ingredient ingredient2 = MakeSavedIngredientEnd(list[j].data);
-				UnityEngine.Object.Destroy(list[j].gameObject);
+				MakeSavedIngredientEnd(list[j].data);
+				Destroy(list[j].gameObject);
 			}
 			IngredientEndListStack();
 		}
@@ -63,7 +63,7 @@ public class MakeRail : Rail
 			currentTime = 0;
 		}
 		timerLbl.text = (StatManagerScript.statDB.GetFactoryTime(timeLv) - currentTime).ToString();
-		timerGuageSprite.fillAmount = (float)currentTime / (float)StatManagerScript.statDB.GetFactoryTime(timeLv);
+		timerGuageSprite.fillAmount = (float)currentTime / StatManagerScript.statDB.GetFactoryTime(timeLv);
 		LoadAlbaRailUI();
 	}
 
@@ -73,7 +73,7 @@ public class MakeRail : Rail
 		pooledObjectIngredient.ingredientSprite.depth = 7;
 		pooledObjectIngredient.gameObject.SetActive(true);
 		pooledObjectIngredient.transform.parent = ingredientSpawnPoint.transform;
-		pooledObjectIngredient.transform.localPosition = new Vector3(ingredientMoveDisInterval * (float)orderIdx, 0f, 0f);
+		pooledObjectIngredient.transform.localPosition = new Vector3(ingredientMoveDisInterval * orderIdx, 0f, 0f);
 		pooledObjectIngredient.transform.localScale = Vector3.one;
 		pooledObjectIngredient.boxOpenBgObj.gameObject.SetActive(false);
 		pooledObjectIngredient.data = data;
@@ -141,7 +141,7 @@ public class MakeRail : Rail
 			else
 			{
 				timerLbl.text = (StatManagerScript.statDB.GetFactoryTime(timeLv) - currentTime).ToString();
-				timerGuageSprite.fillAmount = (float)currentTime / (float)StatManagerScript.statDB.GetFactoryTime(timeLv);
+				timerGuageSprite.fillAmount = (float)currentTime / StatManagerScript.statDB.GetFactoryTime(timeLv);
 			}
 			LoadProductRailUI();
 			finishProcLbl.text = ingredientEndList.Count.ToString();
@@ -185,10 +185,9 @@ public class MakeRail : Rail
 				int reducingValue = StatManagerScript.statDB.GetProductIngredient(assignedProductNumber, DataManager.Instance.productDataList[assignedProductNumber].lv);
 				if (IsEnoughIngredient(reducingValue))
 				{
-					DataManager.Instance.gameData.ingredient -= StatManagerScript.statDB.GetProductIngredient(assignedProductNumber, DataManager.Instance.productDataList[assignedProductNumber].lv);
+					DataManager.Instance.gameData.ingredient -= reducingValue;
 					Ingredient ingredient = MakeIngredient(null);
-					Sequence ingredientMakeTweenSeq = IngredientDropTween(ingredient);
-					yield return ingredientMakeTweenSeq.WaitForCompletion();
+					yield return IngredientDropTween(ingredient).WaitForCompletion();
 					ingredient.IngredientUpdate();
 				}
 				else if (!sirenAnim.enabled)
@@ -203,9 +202,8 @@ public class MakeRail : Rail
 
 	public IEnumerator MoveRail()
 	{
-		Tween railMoveTweenSeq = RailMoveTween();
-		Sequence ingredientListMoveTweenSeq = IngredientListMoveTween();
-		yield return ingredientListMoveTweenSeq.WaitForCompletion();
+		RailMoveTween();
+		yield return IngredientListMoveTween().WaitForCompletion();
 		IngredientEndListStack();
 	}
 
@@ -219,7 +217,7 @@ public class MakeRail : Rail
 				StartCoroutine(MoveRail());
 			}
 			timerLbl.text = (StatManagerScript.statDB.GetFactoryTime(timeLv) - currentTime).ToString();
-			timerGuageSprite.fillAmount = (float)currentTime / (float)StatManagerScript.statDB.GetFactoryTime(timeLv);
+			timerGuageSprite.fillAmount = (float)currentTime / StatManagerScript.statDB.GetFactoryTime(timeLv);
 			currentTime++;
 		}
 	}
@@ -321,13 +319,12 @@ public class MakeRail : Rail
 		for (int i = 0; i < ingredientEndList.Count; i++)
 		{
 			Ingredient ingredient = ingredientEndList[i];
-			float num = i;
+			float stackCount = i;
 			if (i > 9)
 			{
-				num = 9f;
+				stackCount = 9f;
 			}
-			Vector2 vector = new Vector2(ingredient.transform.localPosition.x, num * ingredientStackDisInterval);
-			ingredient.transform.localPosition = vector;
+			ingredient.transform.localPosition = new Vector2(ingredient.transform.localPosition.x, stackCount * ingredientStackDisInterval);
 			ingredient.ingredientSprite.depth = i;
 		}
 	}

@@ -16,7 +16,7 @@ public class PackRail : Rail
         sirenScaleIdStr.Append("_");
         sirenScaleIdStr.Append(factory.data.index);
         factoryType = Enums.FACTORY_TYPE.PACK;
-        Tween arrowMoveTween = this.ArrowMoveTween();
+        this.ArrowMoveTween();
         if (factory.data.index < DataManager.Instance.factoryDataList.Count - 1) {
             this.makeFactoryBtn.SetActive(false);
         } else {
@@ -45,7 +45,7 @@ public class PackRail : Rail
         if (ES2.Exists(endLoadKey)) {
             List<Ingredient> loadedEndList = ES2.LoadList<Ingredient>(endLoadKey);
             for (int i = 0; i < loadedEndList.Count; i++){
-                Ingredient ingredient = MakeSavedIngredientEnd(loadedEndList[i].data);
+                MakeSavedIngredientEnd(loadedEndList[i].data);
                 Destroy(loadedEndList[i].gameObject);
             }
             this.IngredientEndListStack();
@@ -199,7 +199,7 @@ public class PackRail : Rail
     }
 
     public IEnumerator MoveRail() {
-        var railMoveTweenSeq = this.RailMoveTween();
+        this.RailMoveTween();
         Sequence ingredientListMoveTweenSeq = this.IngredientListMoveTween();
         yield return ingredientListMoveTweenSeq.WaitForCompletion();
         this.IngredientEndListStack();
