@@ -62,7 +62,7 @@ public class AssignTransport : MonoBehaviour
 			case 0:
 				tapIdx = 0;
 				uiManager.TapTutorialUI();
-				if (countryData.contractState == 2)
+				if (countryData.contractState == (int)ContractState.CONTRACTED)
 				{
 					InitTap0();
 				}

@@ -6,7 +6,7 @@ public class CountryData : IReuseCellData
     public int Index { get { return m_Index; } set { m_Index = value; } }
 
     public int index; 
-    public int contractState; // Enum.CONTRACT_STATE 참조
+    public int contractState; // ContractState 참조
     public int contractTime;
 
     public int exportTotal;

@@ -339,7 +339,7 @@ public class DataManager {
             CountryData data = new CountryData();
             data.index = countryDataList.Count;
             data.weightType = StatManagerScript.statDB.GetCountryNeedsWeight(data.index);
-            data.contractState = 0;
+            data.contractState = (int)ContractState.NONE;
             data.contractTime = StatManagerScript.statDB.GetContractTime(data.index);
             data.exportTotal = 0;
             data.politicResetTime = StatManagerScript.statDB.GetPoliticResetTime(data.index);   //정정불안정 지속시간

@@ -49,7 +49,7 @@ public partial class MapIcon : MonoBehaviour {
             } else {
                 alertIconObj.SetActive(false);
                 iconSprite.spriteName = "icnMap_outline";
-                if (DataManager.Instance.countryDataList[countryIndex].contractState == 2) {
+                if (DataManager.Instance.countryDataList[countryIndex].contractState == (int)ContractState.CONTRACTED) {
                     if (countryType == Enums.COUNTRY_TYPE.KOREA) {
                         iconSprite.color = Color.green;
                     } else {

@@ -139,7 +139,7 @@ public class WorldMap : MonoBehaviour {
 		mapScrollPanel.transform.localPosition = new Vector3 (60f, -71f, 0);
 		mapScrollPanel.clipOffset = new Vector2 (-60, 71);
 
-		mapIconList [9].SelectCountry ();
+		mapIconList [(int)Enums.COUNTRY_TYPE.KOREA].SelectCountry ();
 
 		// 세계수요 Grid 초기화
 		worldNeedsGridItemPrefab.gameObject.SetActive (false);
@@ -392,7 +392,7 @@ public class WorldMap : MonoBehaviour {
 
 		switch (countryData.contractState) {
 
-		case 0:
+		case (int)ContractState.NONE:
 			contractBtnObj.SetActive (true);
 			contractGemBtnObj.SetActive (false);
 			contractDoneBtnObj.SetActive (false);
@@ -405,7 +405,7 @@ public class WorldMap : MonoBehaviour {
 			contractGuageSpr.fillAmount = 0;
 			break;
 
-		case 1:
+		case (int)ContractState.CONTRACTING:
 			contractBtnObj.SetActive (false);
 			contractGemBtnObj.SetActive (true);
 			contractDoneBtnObj.SetActive (false);
@@ -417,7 +417,7 @@ public class WorldMap : MonoBehaviour {
 			contractGemLbl.text = (int)(Mathf.Ceil (countryData.contractTime / 10) + 1) + "";
 			break;
 
-		case 2:
+		case (int)ContractState.CONTRACTED:
 			contractBtnObj.SetActive (false);
 			contractGemBtnObj.SetActive (false);
 			contractDoneBtnObj.SetActive (true);
@@ -547,7 +547,7 @@ public class WorldMap : MonoBehaviour {
 	public void DrawLine ()
 	{
 		for (int i = 0; i < DataManager.Instance.countryDataList.Count; i++) {
-			if (DataManager.Instance.countryDataList [i].contractState == 2)
+			if (DataManager.Instance.countryDataList [i].contractState == (int)ContractState.CONTRACTED)
 				mapLinesList [i].SetActive (true);
 		}
 	}
@@ -631,7 +631,7 @@ public class WorldMap : MonoBehaviour {
 			DataManager.Instance.gameData.gold -= StatManagerScript.statDB.GetCountryCost(countryData.index);
 
 			// 계약상태를 계약중으로 상태변화
-			DataManager.Instance.countryDataList [countryData.index].contractState = 1;
+			DataManager.Instance.countryDataList [countryData.index].contractState = (int)ContractState.CONTRACTING;
 		} else {
 			uiManager.ShowAlert (strNotEnoughCoin);
 		}
@@ -655,7 +655,7 @@ public class WorldMap : MonoBehaviour {
 			DataManager.Instance.gameData.gem -= costGem;
 
 			// 계약상태를 계약완료로 상태변화
-			DataManager.Instance.countryDataList [countryData.index].contractState = 2;
+			DataManager.Instance.countryDataList [countryData.index].contractState = (int)ContractState.CONTRACTED;
 
 
 			// 계약 알림 메세지 추가
@@ -915,7 +915,7 @@ public class WorldMap : MonoBehaviour {
 	{
 		uiManager.TapTutorialUI ();
 
-		if (countryData.contractState == 2) {
+		if (countryData.contractState == (int)ContractState.CONTRACTED) {
 			uiManager.BtnPlaySound ();
 			
 			assignTransportPanelObj.countryData = countryData;
