@@ -65,7 +65,7 @@ public class GameManager : MonoBehaviour
     #region 레일 정렬
     public int SortIndex(Transform a, Transform b)
     {
-        return ((int)a.GetComponent<Factory>().data.index).CompareTo((int)b.GetComponent<Factory>().data.index);
+        return a.GetComponent<Factory>().data.index.CompareTo(b.GetComponent<Factory>().data.index);
     }
     #endregion
 
@@ -224,55 +224,55 @@ public class GameManager : MonoBehaviour
             if (savedFactoryList.Count > 0)
             {
                 // 원본 데이터에 저장된 데이터를 덮어씀
-                _factory.makeRail.factoryLv = (int)savedFactoryList[i].makeRail.factoryLv;
-                _factory.makeRail.timeLv = (int)savedFactoryList[i].makeRail.timeLv;
-                _factory.makeRail.clickLv = (int)savedFactoryList[i].makeRail.clickLv;
-                _factory.makeRail.volumeLv = (int)savedFactoryList[i].makeRail.volumeLv;
-                _factory.makeRail.speedLv = (int)savedFactoryList[i].makeRail.speedLv;
-                _factory.makeRail.fatigueLv = (int)savedFactoryList[i].makeRail.fatigueLv;
-                _factory.makeRail.stressLv = (int)savedFactoryList[i].makeRail.stressLv;
-                _factory.makeRail.assignedProductNumber = (int)savedFactoryList[i].makeRail.assignedProductNumber;
-                _factory.makeRail.currentTime = (int)savedFactoryList[i].makeRail.currentTime;
-                if ((int)savedFactoryList[i].makeRail.albaOneIdx >= 0) // 알바가 배치되어 있을때는 -1이 아니니까
+                _factory.makeRail.factoryLv = savedFactoryList[i].makeRail.factoryLv;
+                _factory.makeRail.timeLv = savedFactoryList[i].makeRail.timeLv;
+                _factory.makeRail.clickLv = savedFactoryList[i].makeRail.clickLv;
+                _factory.makeRail.volumeLv = savedFactoryList[i].makeRail.volumeLv;
+                _factory.makeRail.speedLv = savedFactoryList[i].makeRail.speedLv;
+                _factory.makeRail.fatigueLv = savedFactoryList[i].makeRail.fatigueLv;
+                _factory.makeRail.stressLv = savedFactoryList[i].makeRail.stressLv;
+                _factory.makeRail.assignedProductNumber = savedFactoryList[i].makeRail.assignedProductNumber;
+                _factory.makeRail.currentTime = savedFactoryList[i].makeRail.currentTime;
+                if (savedFactoryList[i].makeRail.albaOneIdx >= 0) // 알바가 배치되어 있을때는 -1이 아니니까
                 {
-                    int __Albaidx = DataManager.Instance.albaDataList.FindIndex(item => item.index == (int)savedFactoryList[i].makeRail.albaOneIdx);
-                    AlbaData __AlbaData = DataManager.Instance.albaDataList[__Albaidx];
-                    _factory.makeRail.albaOne = _factory.makeRail.MakeAlba(__AlbaData);
-                    _factory.makeRail.albaOneIdx = __AlbaData.index;
+                    int albaIdx = DataManager.Instance.albaDataList.FindIndex(item => item.index == savedFactoryList[i].makeRail.albaOneIdx);
+                    AlbaData albaData = DataManager.Instance.albaDataList[albaIdx];
+                    _factory.makeRail.albaOne = _factory.makeRail.MakeAlba(albaData);
+                    _factory.makeRail.albaOneIdx = albaData.index;
                     _factory.makeRail.albaOne.Init();
                 }
-                if ((int)savedFactoryList[i].makeRail.albaTwoIdx >= 0)
+                if (savedFactoryList[i].makeRail.albaTwoIdx >= 0)
                 {
-                    int __Albaidx = DataManager.Instance.albaDataList.FindIndex(item => item.index == (int)savedFactoryList[i].makeRail.albaTwoIdx);
-                    AlbaData __AlbaData = DataManager.Instance.albaDataList[__Albaidx];
-                    _factory.makeRail.albaTwo = _factory.makeRail.MakeAlba(__AlbaData);
-                    _factory.makeRail.albaTwoIdx = __AlbaData.index;
+                    int albaIdx = DataManager.Instance.albaDataList.FindIndex(item => item.index == savedFactoryList[i].makeRail.albaTwoIdx);
+                    AlbaData albaData = DataManager.Instance.albaDataList[albaIdx];
+                    _factory.makeRail.albaTwo = _factory.makeRail.MakeAlba(albaData);
+                    _factory.makeRail.albaTwoIdx = albaData.index;
                     _factory.makeRail.albaTwo.Init();
                 }
 
-                _factory.packRail.factoryLv = (int)savedFactoryList[i].packRail.factoryLv;
-                _factory.packRail.timeLv = (int)savedFactoryList[i].packRail.timeLv;
-                _factory.packRail.clickLv = (int)savedFactoryList[i].packRail.clickLv;
-                _factory.packRail.volumeLv = (int)savedFactoryList[i].packRail.volumeLv;
-                _factory.packRail.speedLv = (int)savedFactoryList[i].packRail.speedLv;
-                _factory.packRail.fatigueLv = (int)savedFactoryList[i].packRail.fatigueLv;
-                _factory.packRail.stressLv = (int)savedFactoryList[i].packRail.stressLv;
-                _factory.packRail.assignedProductNumber = (int)savedFactoryList[i].packRail.assignedProductNumber;
-                _factory.packRail.currentTime = (int)savedFactoryList[i].packRail.currentTime;
-                if ((int)savedFactoryList[i].packRail.albaOneIdx >= 0) // 알바가 배치되어 있을때는 -1이 아니니까
+                _factory.packRail.factoryLv = savedFactoryList[i].packRail.factoryLv;
+                _factory.packRail.timeLv = savedFactoryList[i].packRail.timeLv;
+                _factory.packRail.clickLv = savedFactoryList[i].packRail.clickLv;
+                _factory.packRail.volumeLv = savedFactoryList[i].packRail.volumeLv;
+                _factory.packRail.speedLv = savedFactoryList[i].packRail.speedLv;
+                _factory.packRail.fatigueLv = savedFactoryList[i].packRail.fatigueLv;
+                _factory.packRail.stressLv = savedFactoryList[i].packRail.stressLv;
+                _factory.packRail.assignedProductNumber = savedFactoryList[i].packRail.assignedProductNumber;
+                _factory.packRail.currentTime = savedFactoryList[i].packRail.currentTime;
+                if (savedFactoryList[i].packRail.albaOneIdx >= 0) // 알바가 배치되어 있을때는 -1이 아니니까
                 {
-                    int __Albaidx = DataManager.Instance.albaDataList.FindIndex(item => item.index == (int)savedFactoryList[i].packRail.albaOneIdx);
-                    AlbaData __AlbaData = DataManager.Instance.albaDataList[__Albaidx];
-                    _factory.packRail.albaOne = _factory.packRail.MakeAlba(__AlbaData);
-                    _factory.packRail.albaOneIdx = __AlbaData.index;
+                    int albaIdx = DataManager.Instance.albaDataList.FindIndex(item => item.index == savedFactoryList[i].packRail.albaOneIdx);
+                    AlbaData albaData = DataManager.Instance.albaDataList[albaIdx];
+                    _factory.packRail.albaOne = _factory.packRail.MakeAlba(albaData);
+                    _factory.packRail.albaOneIdx = albaData.index;
                     _factory.packRail.albaOne.Init();
                 }
-                if ((int)savedFactoryList[i].packRail.albaTwoIdx >= 0)
+                if (savedFactoryList[i].packRail.albaTwoIdx >= 0)
                 {
-                    int __Albaidx = DataManager.Instance.albaDataList.FindIndex(item => item.index == (int)savedFactoryList[i].packRail.albaTwoIdx);
-                    AlbaData __AlbaData = DataManager.Instance.albaDataList[__Albaidx];
-                    _factory.packRail.albaTwo = _factory.packRail.MakeAlba(__AlbaData);
-                    _factory.packRail.albaTwoIdx = __AlbaData.index;
+                    int albaIdx = DataManager.Instance.albaDataList.FindIndex(item => item.index == savedFactoryList[i].packRail.albaTwoIdx);
+                    AlbaData albaData = DataManager.Instance.albaDataList[albaIdx];
+                    _factory.packRail.albaTwo = _factory.packRail.MakeAlba(albaData);
+                    _factory.packRail.albaTwoIdx = albaData.index;
                     _factory.packRail.albaTwo.Init();
                 }
                 // 임시 저장해둔 공장 파괴
@@ -1263,13 +1263,11 @@ public class GameManager : MonoBehaviour
                         }
 
                         // 이후 운송기계들 이동
-                        int curAssignedProductIdx = curAssignedProductDataIdx;
-                        int assignedCountryIdx2 = assignedCountryIdx;
                         for (int j = 0; j < DataManager.Instance.transportBoughtDataList.Count; j++)
                         {
                             // 동일 재화, 동일 국가의 운송기관들은 배치 해제
-                            if (DataManager.Instance.transportBoughtDataList[j].assignedProductData.index == curAssignedProductIdx &&
-                                DataManager.Instance.transportBoughtDataList[j].assignedCountryData.index == assignedCountryIdx2)
+                            if (DataManager.Instance.transportBoughtDataList[j].assignedProductData.index == curAssignedProductDataIdx &&
+                                DataManager.Instance.transportBoughtDataList[j].assignedCountryData.index == assignedCountryIdx)
                             {
                                 DataManager.Instance.transportBoughtDataList[j].isAssinged = false;
                                 DataManager.Instance.transportBoughtDataList[j].isHaveProduct = false;
@@ -1366,7 +1364,7 @@ public class GameManager : MonoBehaviour
     public void DestroyTransport(List<ProductNeedsData> productNeedsDataList, int procIdx, TransportData data)
     {
         string transportName = StatManagerScript.statDB.GetTransportName(data.index);
-        string countryName = StatManagerScript.statDB.GetCountrytName(data.assignedCountryData.index).ToString();
+        string countryName = StatManagerScript.statDB.GetCountrytName(data.assignedCountryData.index);
         int assignedCountryIdx = data.assignedCountryData.index;
         productNeedsDataList[procIdx].assignedTransportDataIndex = DataManager.Instance.transportBoughtDataList[0].index;
         data.isAssinged = false;
@@ -1762,8 +1760,8 @@ public class GameManager : MonoBehaviour
 
             DataManager.Instance.companyData.remainLoanTime -= 1;
 
-            if (DataManager.Instance.companyData.remainLoanTime == (int)(DataManager.Instance.companyData.originalLoanTime / 2)
-                  || DataManager.Instance.companyData.remainLoanTime == (int)(DataManager.Instance.companyData.originalLoanTime / 3))
+            if (DataManager.Instance.companyData.remainLoanTime == DataManager.Instance.companyData.originalLoanTime / 2
+                  || DataManager.Instance.companyData.remainLoanTime == DataManager.Instance.companyData.originalLoanTime / 3)
             {
                 uiManager.ShowLoanPreAlert();
                 uiManager.PlayNotiSnd();
@@ -1771,7 +1769,7 @@ public class GameManager : MonoBehaviour
 
                 string s = "대출금 : " + DataManager.Instance.companyData.attachingCoin + " / 남은 대출시간 " + string.Format("{0:D2}일 {1:D2}:{2:D2}:{3:D2}",
                                                         ts.Days, ts.Hours, ts.Minutes, ts.Seconds);
-                DataManager.Instance.NewNoticeData(s.ToString(), (int)NoticeType.SYSTEM, (int)NoticeCategory.ALL, -1);
+                DataManager.Instance.NewNoticeData(s, (int)NoticeType.SYSTEM, (int)NoticeCategory.ALL, -1);
                 RefreshNoticeList();
             }
 

@@ -145,7 +145,7 @@ public class TransportMngGridItem : UIReuseScrollViewCell  {
 			countryInfoNoneObj.SetActive(false);
 			countryFlagImgSprite.gameObject.SetActive(true);
 			countryFlagImgSprite.spriteName = data.assignedCountryData.index.ToString();
-			countryNameLbl.text = StatManagerScript.statDB.GetCountrytName (data.assignedCountryData.index).ToString ();
+			countryNameLbl.text = StatManagerScript.statDB.GetCountrytName (data.assignedCountryData.index);
 		} else {
 			stateObj.SetActive (false);
 			productInfoNoneObj.SetActive (true);
