@@ -1,4 +1,4 @@
-// The example's player: reads the commands of HOST.md and does Unity's part (the loop, the
+// The example's player: reads the README's commands and does Unity's part (the loop, the
 // touches, the buttons' handlers) on the scene. It decides nothing the game decides.
 using System;
 using System.Globalization;
