@@ -144,7 +144,7 @@ public class PackRail : Rail
                     bool isEnoughIngredient = this.IsEnoughIngredient(reducingValue);
                     if (isEnoughIngredient == true) {
                         Ingredient ingredientEnd = this.AbsorbIngredient();
-                        DataManager.Instance.gameData.ingredient -= StatManagerScript.statDB.GetProductIngredient(ingredientEnd.data.productNumber, DataManager.Instance.productDataList[ingredientEnd.data.productNumber].lv);
+                        DataManager.Instance.gameData.ingredient -= reducingValue;
                         Sequence AbsorbIngredientTweenSeq = this.AbsorbIngredientTween(ingredientEnd);
                         yield return AbsorbIngredientTweenSeq.WaitForCompletion();
                         yield return null;
